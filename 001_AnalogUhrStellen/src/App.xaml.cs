@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace AnalogUhrStellen
+{
+  public partial class App : Application
+  {
+  }
+}

@@ -1,0 +1,7 @@
+namespace ZusiMelder.Monitor
+{
+	/// <summary>
+	/// Handlers may be invoked off the UI thread.
+	/// </summary>
+	internal delegate void StatusChangedEventHandler(object send, StatusChangedEventArgs e);
+}
