@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml;
@@ -53,6 +56,19 @@ namespace ZusiKlassenLib
 					writer.Flush();
 				}
 			}
+		}
+
+		/// <summary>
+		/// Add an author entry naming the running program to Info, once per file; a host
+		/// without an entry assembly is named by the assembly that asks
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddMyAuthorEntry()
+		{
+			var program = Assembly.GetEntryAssembly() ?? Assembly.GetCallingAssembly();
+			string name = program.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? program.GetName().Name;
+			if (!_info.AuthorEntries.Any(a => a.AuthorName == name))
+				_info.AddAuthorEntry(name);
 		}
 
 		/// <summary>
