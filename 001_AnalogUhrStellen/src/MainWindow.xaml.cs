@@ -13,10 +13,10 @@ namespace AnalogUhrStellen
   public partial class MainWindow : Window
   {
     new public static readonly DependencyProperty ExtendedCheckProperty = DependencyProperty.Register("ExtendedCheck", typeof(bool), typeof(MainWindow), new PropertyMetadata(false, OnExtendedCheckChanged));
-    public static readonly RoutedUICommand SaveCommand;
-    public static readonly RoutedUICommand SaveAllCommand;
-    public static readonly RoutedUICommand CorrectionPreviewCommand;
-    public static readonly RoutedUICommand CorrectionExecuteCommand;
+    public static readonly RoutedUICommand SaveCommand = new RoutedUICommand("Speichern", "SaveCommand", typeof(MainWindow));
+    public static readonly RoutedUICommand SaveAllCommand = new RoutedUICommand("Alle speichern", "SaveAllCommand", typeof(MainWindow));
+    public static readonly RoutedUICommand CorrectionPreviewCommand = new RoutedUICommand("Vorschau", "CorrectionPreviewCommand", typeof(MainWindow));
+    public static readonly RoutedUICommand CorrectionExecuteCommand = new RoutedUICommand("Reparieren", "CorrectionExecuteCommand", typeof(MainWindow));
 
     public bool ExtendedCheck
     {
@@ -49,6 +49,7 @@ namespace AnalogUhrStellen
       // Answering Yes resets the flag and rescans, then the loop checks the new result.
       while (what == 0)
       {
+        viewModel = (this.DataContext as ObjectDataProvider).Data as FilesViewModel;
         if (viewModel.Children.Count == 0)
         {
           if (this.ExtendedCheck)

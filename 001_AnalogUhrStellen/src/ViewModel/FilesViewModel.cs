@@ -2,6 +2,7 @@ using BrileLia;
 using System;
 using System.Xml.Linq;
 using ZusiKlassenLib;
+using Cab = ZusiKlassenLib.Cab;
 using System.Xml;
 using System.Reflection;
 using log4net;
