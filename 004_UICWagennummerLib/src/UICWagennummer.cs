@@ -146,7 +146,7 @@ namespace UICWagennummerLib
          if (bauart.Length > 1 && (bauart[0] == 'D' || bauart[0] == 'K'))
          {
             bauart = variante.BR.Substring(1);
-            droegerzug = bauart[0] == 'D';
+            droegerzug = variante.BR[0] == 'D';
          }
 
          var l = new GattungsLeser(bauart);
