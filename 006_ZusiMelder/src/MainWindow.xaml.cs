@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 
 using log4net;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using BrileLia;
 using BrileLia.Utilities;
 
