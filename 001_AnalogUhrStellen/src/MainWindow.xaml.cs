@@ -49,7 +49,6 @@ namespace AnalogUhrStellen
       // Answering Yes resets the flag and rescans, then the loop checks the new result.
       while (what == 0)
       {
-        viewModel = (this.DataContext as ObjectDataProvider).Data as FilesViewModel;
         if (viewModel.Children.Count == 0)
         {
           if (this.ExtendedCheck)
@@ -61,6 +60,7 @@ namespace AnalogUhrStellen
                 // provider, so the scan can run twice here.
                 this.ExtendedCheck = false;
                 (this.DataContext as ObjectDataProvider).Refresh();
+                viewModel = (this.DataContext as ObjectDataProvider).Data as FilesViewModel;
                 break;
               case MessageBoxResult.No:
                 what = 2;
