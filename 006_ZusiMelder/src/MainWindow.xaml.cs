@@ -48,6 +48,8 @@ namespace ZusiMelder
 
 			CommandBindings.Add(new CommandBinding(ToggleAutoStartCommand, (s, e) => ZusiMelderAutostart = !ZusiMelderAutostart));
 			CommandBindings.Add(new CommandBinding(QuitCommand, (s, e) => Close()));
+			// The tray's menu opens in its own popup, outside the window's route, so it gets the same bindings.
+			TaskbarIcon.ContextMenu.CommandBindings.AddRange(CommandBindings);
 			Closing += MainWindow_Closing;
 
 			// First run only: register autostart, launch a second copy if none is found, then
