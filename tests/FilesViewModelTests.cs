@@ -49,5 +49,25 @@ namespace Zusi.Tests
             Assert.Equal(TestFiles.Cab, File.ReadAllText(broken + ".org"));
             Assert.Single(XDocument.Load(broken).Descendants("AutorEintrag"), a => (string)a.Attribute("AutorName") != "Erbauer");
         }
+
+        [Fact]
+        public void ASaveThatFailsKeepsTheRepairUnsaved()
+        {
+            var folder = TestFiles.NewFolder();
+            var broken = TestFiles.Write(folder, "RollingStock/broken.ftd", TestFiles.Cab);
+            ZusiKlassenLib.Zusi.ZusiDataPath = folder;
+            var root = FilesViewModel.Create();
+            var gauge = root.Children[0].Children[0];
+            Repair(gauge);
+
+            // another program holds the cab file open for reading only
+            using (new FileStream(broken, FileMode.Open, FileAccess.Read, FileShare.Read))
+                gauge.SaveObject();
+            Assert.True(root.IsDirty);
+
+            gauge.SaveObject();
+            Assert.False(root.IsDirty);
+            Assert.True(Angles(broken, 0)[2] > 3);
+        }
     }
 }

@@ -128,9 +128,10 @@ namespace AnalogUhrStellen.ViewModel
           {
             dcf.Save(path);
           }
-          catch
+          catch (Exception ex)
           {
-            // do nothing
+            Log.Fatal(ex.ToString());
+            return;
           }
         }
         else // test version
@@ -156,10 +157,11 @@ namespace AnalogUhrStellen.ViewModel
           catch (Exception ex)
           {
             Log.Fatal(ex.ToString());
+            return;
           }
         }
-        // Clears the dirty flag on all sibling gauge nodes, even when the save failed, because
-        // their changes went out in the same file.
+        // A failed save has returned above, so its nodes stay dirty. Clears the dirty flag on all
+        // sibling gauge nodes, because their changes went out in the same file.
         _parent.ClearDirty();
       }
     }
