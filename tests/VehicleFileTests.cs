@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using UICWagennummerLib;
 using Xunit;
 using ZusiKlassenLib.Vehicle;
 
@@ -46,6 +47,17 @@ namespace Zusi.Tests
             Assert.Throws<InvalidDataException>(() => cab.Parse(true));
             var unknownKind = new FahrzeugDatei(TestFiles.Write(folder, "x.fzg", Vehicle.Replace("Lok, Elektrolok", "Rakete")));
             Assert.ThrowsAny<System.ArgumentException>(() => unknownKind.Parse(true));
+        }
+
+        [Fact]
+        public void ACoachWithALeadingDIsADroegerzug()
+        {
+            var file = new FahrzeugDatei(TestFiles.Write(TestFiles.NewFolder(), "coach.fzg", Vehicle
+                .Replace("Lok, Elektrolok", "Personenwagen").Replace("BR=\"BR 101\"", "BR=\"DBx\"").Replace("BR=\"101\"", "BR=\"KBx\"")));
+            file.Parse(true);
+
+            Assert.Equal(2600u, new UICWagennummer(file.Root.Varianten[0]).TypeCode);
+            Assert.Equal(2200u, new UICWagennummer(file.Root.Varianten[1]).TypeCode);
         }
     }
 }

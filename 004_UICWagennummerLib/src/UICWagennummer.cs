@@ -312,9 +312,8 @@ namespace UICWagennummerLib
 
       private uint CoerceExchangeCode(uint value)
       {
-         // Keeps at most three digits. Values 100 and above make the digit string one character
-         // longer.
-         return value % 1000;
+         // Keeps at most two digits, matching the D2 exchange field.
+         return value % 100;
       }
 
       private static object CoerceOrdinalNumber(DependencyObject d, object baseValue)
