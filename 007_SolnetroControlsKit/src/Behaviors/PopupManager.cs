@@ -11,7 +11,8 @@ using System.Windows.Controls.Primitives;
 /// </summary>
 public static class PopupManager {
     /// <summary>
-    /// Holds strong references to every managed popup until its IsManaged is set back to false.
+    /// Holds strong references to every managed popup until its IsManaged is set back to false or
+    /// it is unloaded.
     /// </summary>
     static readonly List<object> _managedObjects = new List<object> ();
 
@@ -42,12 +43,29 @@ public static class PopupManager {
                 DependencyPropertyDescriptor.FromProperty (Popup.IsOpenProperty, typeof(Popup))
                                             .AddValueChanged (popup, OnIsOpenChanged);
                 _managedObjects.Add (popup);
+                popup.Unloaded += OnPopupUnloaded;
             }
         } else if ( index >= 0) {
             _managedObjects.Remove (sender);
             DependencyPropertyDescriptor.FromProperty (Popup.IsOpenProperty, typeof(Popup))
                                         .RemoveValueChanged (popup, OnIsOpenChanged);
+            popup.Unloaded -= OnPopupUnloaded;
         }
+    }
+
+    /// <summary>
+    /// A popup unloaded with its window is let go, so that it can be collected; if it is loaded
+    /// again while still marked as managed, it is taken back.
+    /// </summary>
+    static void OnPopupUnloaded (object sender, RoutedEventArgs e) {
+        OnIsManagedChanged (sender, new DependencyPropertyChangedEventArgs (IsManagedProperty, true, false));
+        ((Popup)sender).Loaded += OnPopupLoaded;
+    }
+
+    static void OnPopupLoaded (object sender, RoutedEventArgs e) {
+        ((Popup)sender).Loaded -= OnPopupLoaded;
+        if (GetIsManaged ((Popup)sender))
+            OnIsManagedChanged (sender, new DependencyPropertyChangedEventArgs (IsManagedProperty, false, true));
     }
 
     /// <summary>
