@@ -41,6 +41,7 @@ namespace ZusiMelder
         {
             _log.Fatal(e.Exception.ToString());
             Xceed.Wpf.Toolkit.MessageBox.Show(e.Exception.Message, @"Zusi•Melder - Der Fehler lässt sich nicht gerade biegen", MessageBoxButton.OK);
+            e.Handled = true;
             MainWindow?.Close();
         }
 

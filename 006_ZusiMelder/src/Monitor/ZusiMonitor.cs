@@ -30,6 +30,7 @@ namespace ZusiMelder.Monitor
         private Aspect __currentAspect;
         
         private AutoResetEvent _wait;
+        private Task _loop;
 
         #endregion
 
@@ -58,8 +59,8 @@ namespace ZusiMelder.Monitor
                 if (_wait != null)
                 {
                     _wait?.Set();
-                    // Wait 1.1 sec to exit detection loop
-                    _wait?.WaitOne(1100);
+                    // Wait 1.1 sec for the detection loop to exit
+                    _loop?.Wait(1100);
 
                     Disposable.Dispose(ref _wait);
                 }
@@ -85,7 +86,7 @@ namespace ZusiMelder.Monitor
             _wait = new AutoResetEvent(false);
 
             // kick off asynchronous operation
-            await Task.Run(() => DetectZusiLoop());
+            await (_loop = Task.Run(() => DetectZusiLoop()));
             // Logged only after the loop has ended, that is on shutdown, not when it starts.
             _log.Debug(@"monitor started");
         }
