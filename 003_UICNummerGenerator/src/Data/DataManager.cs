@@ -72,6 +72,11 @@ namespace UICNummerGenerator.Data
 
         private readonly UICWagennummer _wagenNummer = new UICWagennummer();
 
+        /// <summary>
+        /// Counts the files started; only the result of the last one is shown.
+        /// </summary>
+        private int _evaluation;
+
         private DataManager()
         {
         }
@@ -152,9 +157,10 @@ namespace UICNummerGenerator.Data
             return (d as DataManager)?.CoerceOrdinalNumber((uint)baseValue);
         }
         /// <summary>
-        /// Clamps both bounds to 1..1000, so a value of 0 becomes 1 and 5000 becomes 1000.
+        /// Clamps both bounds to the three-digit ordinal numbers 1..999, so a value of 0 becomes 1
+        /// and 5000 becomes 999.
         /// </summary>
-        private uint CoerceOrdinalNumber(uint baseValue) => Math.Min(Math.Max(1U, baseValue), 1000U);
+        private uint CoerceOrdinalNumber(uint baseValue) => Math.Min(Math.Max(1U, baseValue), 999U);
 
         private static void OnOrdinalNumberMinChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -268,6 +274,7 @@ namespace UICNummerGenerator.Data
         {
             // Parsing runs off the UI thread; everything after await runs back on the UI context
             // because it sets dependency properties.
+            int evaluation = ++_evaluation;
             Fahrzeug vehicle = await Task.Run(() => {
                 try
                 {
@@ -278,11 +285,14 @@ namespace UICNummerGenerator.Data
                 catch (Exception exc)
                 {
                     // Any parse failure is only logged and turns into null, which clears
-                    // VehicleName below.
+                    // VehicleName and the variants below.
                     Debug.WriteLine(exc.Message);
                 }
                 return null;
             });
+            // A file dropped later has taken over; its result is the one to show.
+            if (evaluation != _evaluation)
+                return;
             if(vehicle != null)
             {
                 VehicleName = vehicle.Name;
@@ -339,6 +349,8 @@ namespace UICNummerGenerator.Data
             else
             {
                 VehicleName = null;
+                SelectedVariant = -1;
+                _variants.Clear();
             }
         }
     }
