@@ -12,7 +12,7 @@ namespace AnalogUhrStellen
   /// </summary>
   public partial class MainWindow : Window
   {
-    new public static readonly DependencyProperty ExtendedCheckProperty = DependencyProperty.Register("ExtendedCheck", typeof(bool), typeof(MainWindow), new PropertyMetadata(false, OnExtendedCheckChanged));
+    public static readonly DependencyProperty ExtendedCheckProperty = DependencyProperty.Register("ExtendedCheck", typeof(bool), typeof(MainWindow), new PropertyMetadata(false, OnExtendedCheckChanged));
     public static readonly RoutedUICommand SaveCommand = new RoutedUICommand("Speichern", "SaveCommand", typeof(MainWindow));
     public static readonly RoutedUICommand SaveAllCommand = new RoutedUICommand("Alle speichern", "SaveAllCommand", typeof(MainWindow));
     public static readonly RoutedUICommand CorrectionPreviewCommand = new RoutedUICommand("Vorschau", "CorrectionPreviewCommand", typeof(MainWindow));
@@ -24,7 +24,7 @@ namespace AnalogUhrStellen
       set { SetValue(ExtendedCheckProperty, value); }
     }
 
-    public MainWindow() : base()
+    public MainWindow()
     {
       // The library reads this static flag while checking gauges, so it is copied before
       // InitializeComponent builds the data provider that scans the files.
@@ -44,10 +44,10 @@ namespace AnalogUhrStellen
       // The scan runs through the ObjectDataProvider in the window's DataContext; its Data is the
       // root node whose Children are the cab files with broken gauges.
       var viewModel = (this.DataContext as ObjectDataProvider).Data as FilesViewModel;
-      int what = 0;
+      int result = 0;
       // Loop result codes: 0 asks again, 1 keeps the window open with results, 2 closes it.
       // Answering Yes resets the flag and rescans, then the loop checks the new result.
-      while (what == 0)
+      while (result == 0)
       {
         if (viewModel.Children.Count == 0)
         {
@@ -63,20 +63,20 @@ namespace AnalogUhrStellen
                 viewModel = (this.DataContext as ObjectDataProvider).Data as FilesViewModel;
                 break;
               case MessageBoxResult.No:
-                what = 2;
+                result = 2;
                 break;
             }
           }
           else
           {
             MessageBox.Show("Es wurden keine zu reparierenden Analoguhren gefunden.", "Suche abgeschlossen", MessageBoxButton.OK);
-            what = 2;
+            result = 2;
           }
         }
         else
-          what = 1;
+          result = 1;
       }
-      if (what == 2)
+      if (result == 2)
         this.Close();
     }
 

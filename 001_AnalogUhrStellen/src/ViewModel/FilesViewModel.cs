@@ -58,10 +58,9 @@ namespace AnalogUhrStellen.ViewModel
       _displayName = dcf.Name;
       _object = dcf;
       this.IsBold = true;
-      (dcf as Cab.DriversCabFile).BrokenInstruments.ForEach(zi =>
+      dcf.BrokenInstruments.ForEach(zi =>
       {
-        var zivm = new FilesViewModel(this, zi);
-        _children.Add(zivm);
+        _children.Add(new FilesViewModel(this, zi));
       });
     }
 
