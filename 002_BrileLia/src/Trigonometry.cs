@@ -48,7 +48,7 @@ namespace BrileLia
         /// <summary>
         /// Computed once from GoldenRatio when the type is initialised.
         /// </summary>
-        static readonly double __a = GoldenRatio - 1.0;
+        static readonly double _goldenSectionFactor = GoldenRatio - 1.0;
 
         /// <summary>
         /// Returns bigger section and stores smaller in out.
@@ -61,7 +61,7 @@ namespace BrileLia
             double a;
             // The larger part is value times (GoldenRatio - 1), about 0.618. For value 100, the
             // larger part is about 61.8 and b is about 38.2.
-            a = value * __a;
+            a = value * _goldenSectionFactor;
             b = value - a;
             return a;
         }
