@@ -25,7 +25,7 @@ namespace UICNummerGenerator.Data
     /// </summary>
     public class DataManager : DependencyObject
     {
-        private static DataManager __instance = null;
+        private static DataManager _instance = null;
 
         public static readonly DependencyProperty OrdinalNumberMinProperty = DependencyProperty.Register("OrdinalNumberMin",
                                                                                                          typeof(uint),
@@ -125,8 +125,8 @@ namespace UICNummerGenerator.Data
             get
             {
                 // Not thread-safe; callers reach it from the UI thread only.
-                if (__instance == null) { __instance = new DataManager(); }
-                return __instance;
+                if (_instance == null) { _instance = new DataManager(); }
+                return _instance;
             }
         }
 
@@ -190,7 +190,7 @@ namespace UICNummerGenerator.Data
             (d as DataManager)?.OnVehicleKindChanged((VehicleKindType)e.NewValue);
         }
 
-        private void OnVehicleKindChanged(VehicleKindType d)
+        private void OnVehicleKindChanged(VehicleKindType value)
         {
         }
 
@@ -317,18 +317,18 @@ namespace UICNummerGenerator.Data
 
                 if(VehicleKind == VehicleKindType.Loco)
                 {
-                    bool isE = vehicle.Kind.HasFlag(ZusiKlassenLib.Vehicle.VehicleKind.Elektrolok);
-                    bool isD = vehicle.Kind.HasFlag(ZusiKlassenLib.Vehicle.VehicleKind.Diesellok);
+                    bool isElectric = vehicle.Kind.HasFlag(ZusiKlassenLib.Vehicle.VehicleKind.Elektrolok);
+                    bool isDiesel = vehicle.Kind.HasFlag(ZusiKlassenLib.Vehicle.VehicleKind.Diesellok);
                     if (vehicle.Kind.HasFlag(ZusiKlassenLib.Vehicle.VehicleKind.Lok))
                     {
                         // Locomotives get 91 electric, 92 diesel, 90 otherwise; multiple units get
                         // 94 electric, 95 diesel, 90 otherwise. Electric wins when both flags are
                         // set.
-                        _wagenNummer.ExchangeCode = isE ? 91U : isD ? 92U : 90U;
+                        _wagenNummer.ExchangeCode = isElectric ? 91U : isDiesel ? 92U : 90U;
                     }
                     else
                     {
-                        _wagenNummer.ExchangeCode = isE ? 94U : isD ? 95U : 90U;
+                        _wagenNummer.ExchangeCode = isElectric ? 94U : isDiesel ? 95U : 90U;
                     }
                 }
                 else
