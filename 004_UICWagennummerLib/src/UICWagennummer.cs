@@ -149,23 +149,23 @@ namespace UICWagennummerLib
             droegerzug = variante.BR[0] == 'D';
          }
 
-         var l = new GattungsLeser(bauart);
-         var ch = l.Next();
+         var leser = new GattungsLeser(bauart);
+         var ch = leser.Next();
          switch (ch)
          {
             case 'A': // 1. Klasse
                // HatKennbuchstabe and HatGattung search the whole designation, so the order of
                // these checks decides which letter wins.
-               if (l.HatKennbuchstabe('c')) type = 4000;
-               else if (l.HatGattung('D')) type = 8100;
-               else if (l.HatGattung('R')) type = 8400;
-               else type = l.HatGattung('B') ? 3000 : 1000;
+               if (leser.HatKennbuchstabe('c')) type = 4000;
+               else if (leser.HatGattung('D')) type = 8100;
+               else if (leser.HatGattung('R')) type = 8400;
+               else type = leser.HatGattung('B') ? 3000 : 1000;
                break;
             case 'B': // 2. Klasse
-               if (l.HatKennbuchstabe('c')) type = 5000;
-               else if (l.HatGattung('D')) type = 8200;
-               else if (l.HatGattung('P')) type = 8700;
-               else if (l.HatGattung('R')) type = 8500;
+               if (leser.HatKennbuchstabe('c')) type = 5000;
+               else if (leser.HatGattung('D')) type = 8200;
+               else if (leser.HatGattung('P')) type = 8700;
+               else if (leser.HatGattung('R')) type = 8500;
                else type = 2000;
                break;
             case 'D': // Gepäckwagen
@@ -178,20 +178,20 @@ namespace UICWagennummerLib
                type = 8900;
                break;
             case 'W':
-               ch = l.Next();
+               ch = leser.Next();
                switch (ch)
                {
                   case 'G': // Schlafwagen
                      type = 8900;
                      break;
                   case 'L': // Liegewagen
-                     ch = l.Next();
+                     ch = leser.Next();
                      switch (ch)
                      {
                         case 'A':
                            // A fourth letter 'B' selects 6200. Any other letter, or the end of the
                            // designation, selects 6100.
-                           type = l.Next() == 'B' ? 6200 : 6100;
+                           type = leser.Next() == 'B' ? 6200 : 6100;
                            break;
                         case 'B':
                            type = 7300;
@@ -278,11 +278,11 @@ namespace UICWagennummerLib
       {
          // Only the first eleven characters are weighted. They are two exchange digits, two
          // country digits, four type digits and three ordinal digits.
-         var s = Invariant($"{ExchangeCode:D2}{(short)CountryCode:D2}{TypeCode:D4}{OrdinalNumber:D3}");
+         var digits = Invariant($"{ExchangeCode:D2}{(short)CountryCode:D2}{TypeCode:D4}{OrdinalNumber:D3}");
          var sum = 0;
          for (var i = 0; i < 11; i++)
          {
-            var n = s[i] - '0';
+            var n = digits[i] - '0';
             // Digits at even indexes are doubled. A product of 10 or more adds its digit sum, 1
             // plus n mod 10.
             if ((i & 1) == 0)
@@ -297,8 +297,8 @@ namespace UICWagennummerLib
          }
          // The sum is rounded up to the next multiple of ten, so the check digit is 0 to 9. For
          // example, 50 80 2200 001: the digits give 16, so the check digit is 20 - 16 = 4.
-         var sum2 = (sum + 9) / 10 * 10;
-         _checkDigit = (byte)(sum2 - sum);
+         var roundedSum = (sum + 9) / 10 * 10;
+         _checkDigit = roundedSum - sum;
 
          // Text is refreshed here because every code change passes through this method.
          Text = ToString(TextFormat);
