@@ -1,5 +1,3 @@
-using log4net;
-
 namespace ZusiKlassenLib.Vehicle
 {
     /// <summary>
