@@ -117,7 +117,7 @@ namespace ZusiMelder
 		/// Raised from the detection loop on a pool thread; a dependency property may only be set
 		/// on the UI thread.
 		/// </summary>
-		private void Monitor_StatusChanged(object send, StatusChangedEventArgs e)
+		private void Monitor_StatusChanged(object sender, StatusChangedEventArgs e)
 		{
 			// Event comes from different thread. So invoke to fit it into the main thread
 			Dispatcher.Invoke(() => Aspect = e.Aspect);

@@ -12,7 +12,7 @@ namespace ZusiMelder.Miscellaneous
 		#region Class fields
 
 		private static readonly ILog _log = LogManager.GetLogger(typeof(RegSettings));
-		private static RegSettings __instance = null;
+		private static RegSettings _instance = null;
 		private static readonly string _regKey = @"Software\Example Vendor\ZusiMeter";
 
 		#endregion
@@ -86,12 +86,12 @@ namespace ZusiMelder.Miscellaneous
 		{
 			get
 			{
-				if (__instance == null)
+				if (_instance == null)
 				{
-					__instance = new RegSettings();
+					_instance = new RegSettings();
 				}
 
-				return __instance;
+				return _instance;
 			}
 		}
 

@@ -3,5 +3,5 @@ namespace ZusiMelder.Monitor
 	/// <summary>
 	/// Handlers may be invoked off the UI thread.
 	/// </summary>
-	internal delegate void StatusChangedEventHandler(object send, StatusChangedEventArgs e);
+	internal delegate void StatusChangedEventHandler(object sender, StatusChangedEventArgs e);
 }

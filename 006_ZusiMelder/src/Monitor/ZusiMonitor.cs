@@ -27,7 +27,7 @@ namespace ZusiMelder.Monitor
         private readonly BeaconTransmitter _beacon = new BeaconTransmitter(@"ZusiSim/1436");
 
         private bool _cancellationPending = false;
-        private Aspect __currentAspect;
+        private Aspect _currentAspect;
         
         private AutoResetEvent _wait;
         private Task _loop;
@@ -58,7 +58,7 @@ namespace ZusiMelder.Monitor
                 _cancellationPending = true;
                 if (_wait != null)
                 {
-                    _wait?.Set();
+                    _wait.Set();
                     // Wait 1.1 sec for the detection loop to exit
                     _loop?.Wait(1100);
 
@@ -103,12 +103,12 @@ namespace ZusiMelder.Monitor
 
         private Aspect CurrentAspect
         {
-            get { return __currentAspect; }
+            get { return _currentAspect; }
             set
             {
-                if (__currentAspect != value)
+                if (_currentAspect != value)
                 {
-                    __currentAspect = value;
+                    _currentAspect = value;
                     OnStatusChanged();
                 }
             }
